@@ -1,0 +1,106 @@
+using System;
+using UnityEngine;
+using UnityEngine.Purchasing;
+
+public class IAPManager : MonoBehaviour, IStoreListener {
+    public static IAPManager Instance;
+    private static IStoreController m_StoreController;
+    private static IExtensionProvider m_StoreExtensionProvider;
+
+    public string kRemoveAdsIdentifier;
+
+    void Start () {
+        kRemoveAdsIdentifier = "lockshot_removeads";
+        if (m_StoreController == null) {
+            InitializePurchasing ();
+        }
+    }
+
+    public void Awake () {
+        if (Instance) Destroy(gameObject);
+        else Instance = this;
+    }
+
+    public void InitializePurchasing () {
+        if (IsInitialized ()) {
+            return;
+        }
+        var builder = ConfigurationBuilder.Instance (StandardPurchasingModule.Instance ());
+
+        builder.AddProduct (kRemoveAdsIdentifier, ProductType.NonConsumable);
+        UnityPurchasing.Initialize (this, builder);
+    }
+
+    private bool IsInitialized () {
+        return m_StoreController != null && m_StoreExtensionProvider != null;
+    }
+
+    public void BuyRemoveAds () {
+        BuyProductID (kRemoveAdsIdentifier);
+    }
+
+
+    void BuyProductID (string productId) {
+        if (IsInitialized ()) {
+            Product product = m_StoreController.products.WithID (productId);
+            if (product != null && product.availableToPurchase) {
+                Debug.Log (string.Format ("Purchasing product asychronously: '{0}'", product.definition.id));
+                m_StoreController.InitiatePurchase (product);
+            } else {
+                Debug.Log ("BuyProductID: FAIL. Not purchasing product, either is not found or is not available for purchase");
+            }
+        } else {
+            Debug.Log ("BuyProductID FAIL. Not initialized.");
+        }
+    }
+
+    public void RestorePurchases () {
+        if (!IsInitialized ()) {
+            Debug.Log ("RestorePurchases FAIL. Not initialized.");
+            return;
+        }
+
+        if (Application.platform == RuntimePlatform.IPhonePlayer ||
+            Application.platform == RuntimePlatform.OSXPlayer) {
+            Debug.Log ("RestorePurchases started ...");
+
+            var apple = m_StoreExtensionProvider.GetExtension<IAppleExtensions> ();
+            apple.RestoreTransactions ((result) => {
+                Debug.Log ("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
+            });
+        } else {
+            Debug.Log ("RestorePurchases FAIL. Not supported on this platform. Current = " + Application.platform);
+        }
+    }
+
+    public void OnInitialized (IStoreController controller, IExtensionProvider extensions) {
+        Debug.Log ("OnInitialized: PASS");
+        m_StoreController = controller;
+        m_StoreExtensionProvider = extensions;
+    }
+
+    public void OnInitializeFailed (InitializationFailureReason error) {
+        Debug.Log ("OnInitializeFailed InitializationFailureReason:" + error);
+    }
+
+    public PurchaseProcessingResult ProcessPurchase (PurchaseEventArgs args) {
+        if (String.Equals (args.purchasedProduct.definition.id, kRemoveAdsIdentifier, StringComparison.Ordinal)) {
+            Debug.Log (string.Format ("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
+            AppManager.Instance.PurchaseSuccessful ();
+        } else {
+            Debug.Log (string.Format ("ProcessPurchase: FAIL. Unrecognized product: '{0}'", args.purchasedProduct.definition.id));
+        }
+
+        // Indicate if we have handled this purchase.
+        //   Return Complete to indicate we have processed the purchase and it is done.
+        //     The pruchasedProduct will be a registered transaction and we wont hear about it again.
+        //   Other options are Pending.
+        return PurchaseProcessingResult.Complete;
+    }
+
+    public void OnPurchaseFailed (Product product, PurchaseFailureReason failureReason) {
+        Debug.Log (string.Format ("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}",
+            product.definition.storeSpecificId, failureReason));
+        AppManager.Instance.PurchaseFailed ();
+    }
+}
