@@ -327,13 +327,12 @@ public class AdManager : MonoBehaviour
         GoogleMobileAds.Api.AdRequest adRequest = adBuilder.Build();
 
 
-        // Handlers are attached after LoadAd; a load that finishes first would not reach
-        // BannerLoaded.
-        bannerView.LoadAd(adRequest);
-
-        // Each retry makes a new BannerView, and the handlers are attached to that new object.
+        // Each retry makes a new BannerView, and the handlers are attached to that new object
+        // before LoadAd, so a load that finishes at once still reaches BannerLoaded.
         bannerView.OnAdLoaded += BannerLoaded;
         bannerView.OnAdFailedToLoad += BannerFailedToLoad;
+
+        bannerView.LoadAd(adRequest);
 
     }
 

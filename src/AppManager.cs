@@ -704,15 +704,16 @@ public class AppManager : MonoBehaviour {
         }
     }
     void OnApplicationQuit () {
+        // realtimeSinceStartup counts this session's seconds, which are added to the stored total.
+        float totalSecondsPlayed = PlayerPrefs.GetFloat ("TotalSecondsPlayed") + Time.realtimeSinceStartup;
         Save ();
-        // When resetSave is set, everything just saved is wiped. The play-time total written after
-        // it then starts again from this session.
+        // When resetSave is set, everything just saved is wiped. The play-time total is read before
+        // and written after it, so it keeps growing.
         if (resetSave) {
             PlayerPrefs.DeleteAll ();
             PlayerPrefs.Save ();
         }
-        // realtimeSinceStartup counts this session's seconds, which are added to the stored total.
-        PlayerPrefs.SetFloat ("TotalSecondsPlayed", PlayerPrefs.GetFloat ("TotalSecondsPlayed") + Time.realtimeSinceStartup);
+        PlayerPrefs.SetFloat ("TotalSecondsPlayed", totalSecondsPlayed);
         AnalyticsManager.Instance.LogEvent ("Quit App");
     }
     public void PressSettingsBack () {

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the example's host and runs its typed commands, keeping what the game printed.
+static class Game
+{
+    public static string Start(bool freshSave = true)
+    {
+        if (freshSave)
+        {
+            File.Delete("PlayerPrefs.json");
+        }
+        return Run(Host.Start, "wait 2");
+    }
+
+    public static string Run(params string[] commands)
+    {
+        return Run(null, commands);
+    }
+
+    static string Run(Action before, params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            before?.Invoke();
+            foreach (string command in commands)
+            {
+                Host.Run(command);
+            }
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", output.ToString());
+        return output.ToString();
+    }
+
+    public static string Screen()
+    {
+        return Host.Screen();
+    }
+
+    public static T Find<T>(string name) where T : Component
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+}
