@@ -107,7 +107,11 @@ public class AdManager : MonoBehaviour
     public void AttemptInterstitial()
     {
         // Shows only when an ad is loaded and the delay has passed; otherwise the call does
-        // nothing and the game carries on.
+        // nothing and the game carries on. With ads removed at start no interstitial exists.
+        if (interstitial == null)
+        {
+            return;
+        }
         if (interstitial.IsLoaded())
         {
             if (timeForInterstitial)

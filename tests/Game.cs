@@ -43,6 +43,26 @@ static class Game
         return output.ToString();
     }
 
+    // Opens each lock of the level from its menu, then waits for the next level.
+    public static string PlayLevel(int locks)
+    {
+        string log = Run("tap Menu Background");
+        for (int i = 1; i < locks; i++)
+        {
+            log += Run("wait 2", "tap");
+        }
+        return log + Run("wait 6");
+    }
+
+    // Starts with these saved values.
+    public static string StartWith(string key, int value)
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt(key, value);
+        PlayerPrefs.Save();
+        return Start(freshSave: false);
+    }
+
     public static string Screen()
     {
         return Host.Screen();

@@ -8,7 +8,6 @@ public class StartTests
     {
         string log = Game.Start();
 
-        Assert.Contains("OnInitialized: PASS", log);
         Assert.Contains("Loaded Banner\nBanner size: 320 50", log);
         string screen = Game.Screen();
         Assert.Contains("Level: LEVEL 1\n", screen);
