@@ -55,10 +55,13 @@ static class Game
     }
 
     // Starts with these saved values.
-    public static string StartWith(string key, int value)
+    public static string StartWith(params (string key, int value)[] values)
     {
         PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetInt(key, value);
+        foreach ((string key, int value) in values)
+        {
+            PlayerPrefs.SetInt(key, value);
+        }
         PlayerPrefs.Save();
         return Start(freshSave: false);
     }

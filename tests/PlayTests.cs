@@ -53,7 +53,7 @@ public class PlayTests
         Game.Run("wait 30");
         Assert.Contains("Interstitial shown\nBanner shown\n", Game.PlayLevel(3));
 
-        Game.StartWith("AdsDisabled", 1);
+        Game.StartWith(("AdsDisabled", 1));
         Game.Run("wait 30");
         string log = Game.PlayLevel(3);
         Assert.DoesNotContain("Interstitial shown", log);
@@ -63,10 +63,10 @@ public class PlayTests
     [Fact]
     public void LevelsFromFourHaveFourLocksAndFromElevenFive()
     {
-        Game.StartWith("CurrentLevel", 4);
+        Game.StartWith(("CurrentLevel", 4));
         Assert.True(GameObject.Find("Progress").transform.GetChild(3).gameObject.activeSelf);
         Assert.False(GameObject.Find("Progress").transform.GetChild(4).gameObject.activeSelf);
-        Game.StartWith("CurrentLevel", 11);
+        Game.StartWith(("CurrentLevel", 11));
         Assert.True(GameObject.Find("Progress").transform.GetChild(4).gameObject.activeSelf);
     }
 }

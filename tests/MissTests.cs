@@ -1,0 +1,99 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MissTests
+{
+    static string Dot(int index)
+    {
+        return GameObject.Find("Progress").transform.GetChild(index).GetComponent<SpriteRenderer>().sprite.name;
+    }
+
+    static string MissAfterTwoLocks()
+    {
+        return Game.Run("tap Menu Background", "wait 2", "tap", "wait 2", "aim 2", "tap", "wait 1");
+    }
+
+    static void AssertLevelRestarted()
+    {
+        Assert.NotNull(GameObject.Find("Menu"));
+        Assert.Equal("Ring", Dot(0));
+        Assert.Equal(1f, GameController.Instance.currentMultiplier);
+    }
+
+    [Fact]
+    public void ContinueAfterAMissRebuildsTheSameSet()
+    {
+        Game.StartWith(("LastLockBought", 10), ("LastKeyBought", 10));
+        Game.Run("tap Menu Background", "wait 2", "tap", "wait 2.5");
+        Transform set = GameObject.Find("Set").transform;
+        string keyName = set.GetChild(0).name;
+        string lockName = set.GetChild(1).name;
+        Color color = set.GetChild(1).Find("Bottom").GetComponent<SpriteRenderer>().color;
+        float multiplier = GameController.Instance.currentMultiplier;
+
+        Game.Run("aim 2", "tap", "wait 1");
+        Assert.Null(GameObject.Find("Retry"));
+        Text count = GameObject.Find("Comblock").transform.Find("Text").GetComponent<Text>();
+        Assert.Equal("8", count.text);
+        Game.Run("wait 2.5");
+        Assert.NotNull(GameObject.Find("Retry"));
+        Assert.Equal("5", count.text);
+        Assert.Equal(1f, count.color.g);
+        Game.Run("wait 2");
+        Assert.Equal("3", count.text);
+        Assert.Equal(0f, count.color.g);
+
+        Assert.Contains("Reward video shown", Game.Run("tap Continue", "wait 0.5"));
+        set = GameObject.Find("Set").transform;
+        Assert.Equal(keyName, set.GetChild(0).name);
+        Assert.Equal(lockName, set.GetChild(1).name);
+        Assert.Equal(color.r, set.GetChild(1).Find("Bottom").GetComponent<SpriteRenderer>().color.r);
+        Assert.Equal(multiplier, GameController.Instance.currentMultiplier);
+        Assert.Equal("Circle", Dot(1));
+
+        Game.Run("tap", "wait 6");
+        Assert.Contains("Level: LEVEL 2\n", Game.Screen());
+        Assert.True(AppManager.Instance.coinCount > 100);
+    }
+
+    [Fact]
+    public void MissWithoutAContinueRetriesTheLevel()
+    {
+        Game.Start();
+        Game.Run("tap Menu Background", "wait 2", "aim 2", "tap", "wait 1");
+        Assert.NotNull(GameObject.Find("Retry Screen(Clone)"));
+        Assert.Equal("LoseSound", GameController.Instance.audioSource.clip.name);
+        Game.Run("tap Retry", "wait 0.5");
+        Assert.Null(GameObject.Find("Retry Screen(Clone)"));
+        AssertLevelRestarted();
+
+        MissAfterTwoLocks();
+        RewardBasedVideoAd.SkipNextVideo();
+        Assert.Contains("Reward video skipped", Game.Run("tap Continue", "wait 0.5"));
+        AssertLevelRestarted();
+
+        MissAfterTwoLocks();
+        Game.Run("wait 9");
+        Assert.Null(GameObject.Find("Fail Screen(Clone)"));
+        AssertLevelRestarted();
+
+        MobileAds.SetNoFill(true);
+        try
+        {
+            Game.Start();
+            MissAfterTwoLocks();
+            Assert.Contains("No Reward Video Ad Available", Game.Run("tap Continue", "wait 0.5"));
+            AssertLevelRestarted();
+        }
+        finally
+        {
+            MobileAds.SetNoFill(false);
+        }
+
+        Game.StartWith(("AdsDisabled", 1));
+        MissAfterTwoLocks();
+        Assert.NotNull(GameObject.Find("Retry Screen(Clone)"));
+    }
+}
