@@ -54,6 +54,11 @@ static class Game
         return log + Run("wait 6");
     }
 
+    public static string MissAfterTwoLocks()
+    {
+        return Run("tap Menu Background", "wait 2", "tap", "wait 2", "aim 2", "tap", "wait 1");
+    }
+
     // Starts with these saved values.
     public static string StartWith(params (string key, int value)[] values)
     {

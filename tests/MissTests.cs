@@ -10,11 +10,6 @@ public class MissTests
         return GameObject.Find("Progress").transform.GetChild(index).GetComponent<SpriteRenderer>().sprite.name;
     }
 
-    static string MissAfterTwoLocks()
-    {
-        return Game.Run("tap Menu Background", "wait 2", "tap", "wait 2", "aim 2", "tap", "wait 1");
-    }
-
     static void AssertLevelRestarted()
     {
         Assert.NotNull(GameObject.Find("Menu"));
@@ -69,12 +64,12 @@ public class MissTests
         Assert.Null(GameObject.Find("Retry Screen(Clone)"));
         AssertLevelRestarted();
 
-        MissAfterTwoLocks();
+        Game.MissAfterTwoLocks();
         RewardBasedVideoAd.SkipNextVideo();
         Assert.Contains("Reward video skipped", Game.Run("tap Continue", "wait 0.5"));
         AssertLevelRestarted();
 
-        MissAfterTwoLocks();
+        Game.MissAfterTwoLocks();
         Game.Run("wait 9");
         Assert.Null(GameObject.Find("Fail Screen(Clone)"));
         AssertLevelRestarted();
@@ -83,7 +78,7 @@ public class MissTests
         try
         {
             Game.Start();
-            MissAfterTwoLocks();
+            Game.MissAfterTwoLocks();
             Assert.Contains("No Reward Video Ad Available", Game.Run("tap Continue", "wait 0.5"));
             AssertLevelRestarted();
         }
@@ -93,7 +88,7 @@ public class MissTests
         }
 
         Game.StartWith(("AdsDisabled", 1));
-        MissAfterTwoLocks();
+        Game.MissAfterTwoLocks();
         Assert.NotNull(GameObject.Find("Retry Screen(Clone)"));
     }
 }
