@@ -79,7 +79,7 @@ public static class Host
         return float.Parse(text, CultureInfo.InvariantCulture);
     }
 
-    public static void Wait(float seconds)
+    static void Wait(float seconds)
     {
         for (int i = (int)Math.Round(seconds / Engine.FrameTime); i > 0; i--)
         {

@@ -71,11 +71,6 @@ static class Game
         return Start(freshSave: false);
     }
 
-    public static string Screen()
-    {
-        return Host.Screen();
-    }
-
     public static T Find<T>(string name) where T : Component
     {
         return GameObject.Find(name).GetComponent<T>();

@@ -49,7 +49,7 @@ public class MissTests
         Assert.Equal("Circle", Dot(1));
 
         Game.Run("tap", "wait 6");
-        Assert.Contains("Level: LEVEL 2\n", Game.Screen());
+        Assert.Contains("Level: LEVEL 2\n", Host.Screen());
         Assert.True(AppManager.Instance.coinCount > 100);
     }
 

@@ -20,7 +20,7 @@ public class PlayTests
         Assert.Equal("Unlock", Game.Find<Animator>("Lock1").State());
         Assert.Equal("Circle", Sprite(0));
         Assert.Equal("Ring", Sprite(1));
-        Assert.Contains("Mult: 1.3X<size=40> / 2X</size>\n", Game.Screen());
+        Assert.Contains("Mult: 1.3X<size=40> / 2X</size>\n", Host.Screen());
 
         Game.Run("wait 1.5");
         float cameraY = Camera.main.transform.position.y;
@@ -39,7 +39,7 @@ public class PlayTests
         Assert.Equal("Coin Count Slam", Game.Find<Animator>("Coins").State());
 
         string log = Game.Run("wait 1", "tap Leaderboards Button");
-        Assert.Contains("Level: LEVEL 2\n", Game.Screen());
+        Assert.Contains("Level: LEVEL 2\n", Host.Screen());
         Assert.NotNull(GameObject.Find("Menu"));
         Assert.Equal("Ring", Sprite(0));
         Assert.Contains("lockshot_highestlevel: 2\nlockshot_mostunlocks: 3\nlockshot_richest: 130\n", log);
@@ -57,7 +57,7 @@ public class PlayTests
         Game.Run("wait 30");
         string log = Game.PlayLevel(3);
         Assert.DoesNotContain("Interstitial shown", log);
-        Assert.Contains("Level: LEVEL 2\n", Game.Screen());
+        Assert.Contains("Level: LEVEL 2\n", Host.Screen());
     }
 
     [Fact]

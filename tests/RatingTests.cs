@@ -14,7 +14,7 @@ public class RatingTests
     {
         Game.StartWith(("CurrentLevel", 9));
         Game.PlayLevel(4);
-        Assert.Contains("Level: LEVEL 10\n", Game.Screen());
+        Assert.Contains("Level: LEVEL 10\n", Host.Screen());
         Assert.NotNull(GameObject.Find("Rating(Clone)"));
         Assert.Null(GameObject.Find("Input"));
         Assert.Null(GameObject.Find("Send"));
@@ -52,7 +52,7 @@ public class RatingTests
 
         Game.StartWith(("CurrentLevel", 19), ("HasRated", 4));
         Game.PlayLevel(5);
-        Assert.Contains("Level: LEVEL 20\n", Game.Screen());
+        Assert.Contains("Level: LEVEL 20\n", Host.Screen());
         Assert.Null(GameObject.Find("Rating(Clone)"));
     }
 }

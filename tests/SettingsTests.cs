@@ -86,7 +86,7 @@ public class SettingsTests
         Assert.Equal(0, PlayerPrefs.GetInt("Twitter"));
         Game.Run("wait 2");
         // The wipe also forgot the sheet's version, so its free coins come again.
-        Assert.Contains("Coin Count: 100\nLevel: LEVEL 1\n", Game.Screen());
+        Assert.Contains("Coin Count: 100\nLevel: LEVEL 1\n", Host.Screen());
     }
 
     [Fact]

@@ -17,7 +17,7 @@ public class SheetTests
         {
             File.WriteAllText(sheet, "Spreadsheet Version,Free Coins,Ads Enabled,Time Between Ads,Multiplier Increment\n7,250,TRUE,20,1\n");
             Assert.Contains("Spreadsheet Handled. 5 Columns and 2 Rows.", Game.Start());
-            Assert.Contains("Coin Count: 250\n", Game.Screen());
+            Assert.Contains("Coin Count: 250\n", Host.Screen());
             Assert.Equal(20f, AdManager.Instance.timeBetweenInterstitials);
             Game.Run("tap Menu Background", "wait 1");
             Assert.Equal(2f, GameController.Instance.currentMultiplier);

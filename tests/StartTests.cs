@@ -9,7 +9,7 @@ public class StartTests
         string log = Game.Start();
 
         Assert.Contains("Loaded Banner\nBanner size: 320 50", log);
-        string screen = Game.Screen();
+        string screen = Host.Screen();
         Assert.Contains("Level: LEVEL 1\n", screen);
         Assert.Contains("Coin Count: 100\n", screen);
         Assert.Contains("Mult: 1X<size=40> / 2X</size>\n", screen);
@@ -35,7 +35,7 @@ public class StartTests
         Game.Start(freshSave: false);
         Assert.True(AppManager.Instance.musicDisabled);
         Assert.False(AppManager.Instance.musicSource.isPlaying);
-        Assert.Contains("Coin Count: 100\n", Game.Screen());
+        Assert.Contains("Coin Count: 100\n", Host.Screen());
         float firstRun = PlayerPrefs.GetFloat("TotalSecondsPlayed");
         Assert.True(firstRun > 3);
 

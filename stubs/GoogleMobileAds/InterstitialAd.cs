@@ -4,7 +4,8 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-    public class InterstitialAd
+    // What the interstitial and the reward video share: a load, and a show that uses the ad up.
+    public abstract class FullScreenAd
     {
         private bool loaded;
 
@@ -13,6 +14,42 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
+        internal FullScreenAd()
+        {
+        }
+
+        protected void Load()
+        {
+            loaded = !MobileAds.noFill;
+            MobileAds.EndLoad(this, loaded, OnAdLoaded, OnAdFailedToLoad);
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        // Opens a loaded ad: it must be loaded again before it can show once more.
+        protected bool Open(string message)
+        {
+            if (!loaded)
+            {
+                return false;
+            }
+            loaded = false;
+            Debug.Log(message);
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+
+        protected void Close()
+        {
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class InterstitialAd : FullScreenAd
+    {
         // Nothing here leaves the app, so this event never fires.
         public event EventHandler<EventArgs> OnAdLeavingApplication
         {
@@ -26,25 +63,15 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = !MobileAds.noFill;
-            MobileAds.EndLoad(this, loaded, OnAdLoaded, OnAdFailedToLoad);
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
+            Load();
         }
 
         public void Show()
         {
-            if (!loaded)
+            if (Open("Interstitial shown"))
             {
-                return;
+                Close();
             }
-            loaded = false;
-            Debug.Log("Interstitial shown");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }
