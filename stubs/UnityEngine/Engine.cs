@@ -88,7 +88,7 @@ namespace UnityEngine
             EndOfFrame();
         }
 
-        public static void Pause(bool paused)
+        static void Pause(bool paused)
         {
             foreach (MonoBehaviour b in Behaviours(false))
             {
