@@ -71,6 +71,19 @@ static class Game
         return Start(freshSave: false);
     }
 
+    // The sprite of one of the HUD's progress dots.
+    public static string Dot(int index)
+    {
+        return GameObject.Find("Progress").transform.GetChild(index).GetComponent<SpriteRenderer>().sprite.name;
+    }
+
+    // The text on the active object, or on its child of that name.
+    public static string Text(string name, string child = null)
+    {
+        Transform t = GameObject.Find(name).transform;
+        return (child == null ? t : t.Find(child)).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
     public static T Find<T>(string name) where T : Component
     {
         return GameObject.Find(name).GetComponent<T>();

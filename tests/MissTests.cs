@@ -5,15 +5,10 @@ using Xunit;
 
 public class MissTests
 {
-    static string Dot(int index)
-    {
-        return GameObject.Find("Progress").transform.GetChild(index).GetComponent<SpriteRenderer>().sprite.name;
-    }
-
     static void AssertLevelRestarted()
     {
         Assert.NotNull(GameObject.Find("Menu"));
-        Assert.Equal("Ring", Dot(0));
+        Assert.Equal("Ring", Game.Dot(0));
         Assert.Equal(1f, GameController.Instance.currentMultiplier);
     }
 
@@ -46,7 +41,7 @@ public class MissTests
         Assert.Equal(lockName, set.GetChild(1).name);
         Assert.Equal(color.r, set.GetChild(1).Find("Bottom").GetComponent<SpriteRenderer>().color.r);
         Assert.Equal(multiplier, GameController.Instance.currentMultiplier);
-        Assert.Equal("Circle", Dot(1));
+        Assert.Equal("Circle", Game.Dot(1));
 
         Game.Run("tap", "wait 6");
         Assert.Contains("Level: LEVEL 2\n", Host.Screen());

@@ -4,11 +4,6 @@ using Xunit;
 
 public class PlayTests
 {
-    static string Sprite(int dot)
-    {
-        return GameObject.Find("Progress").transform.GetChild(dot).GetComponent<SpriteRenderer>().sprite.name;
-    }
-
     [Fact]
     public void OneLevelPlayedThroughFromTheMenu()
     {
@@ -18,8 +13,8 @@ public class PlayTests
         Assert.Equal(1, AppManager.Instance.shotCount);
         Assert.Equal("Bottom", GameObject.Find("Key1").transform.parent.name);
         Assert.Equal("Unlock", Game.Find<Animator>("Lock1").State());
-        Assert.Equal("Circle", Sprite(0));
-        Assert.Equal("Ring", Sprite(1));
+        Assert.Equal("Circle", Game.Dot(0));
+        Assert.Equal("Ring", Game.Dot(1));
         Assert.Contains("Mult: 1.3X<size=40> / 2X</size>\n", Host.Screen());
 
         Game.Run("wait 1.5");
@@ -31,7 +26,7 @@ public class PlayTests
         }
 
         Game.Run("tap", "wait 2");
-        string reward = Game.Find<UnityEngine.UI.Text>("Text").text;
+        string reward = Game.Text("Text");
         Assert.Equal("+30", reward);
         Game.Run("tap", "wait 3.2");
         Assert.Equal("Chest Wiggle", Game.Find<Animator>("Chest").State());
@@ -41,7 +36,7 @@ public class PlayTests
         string log = Game.Run("wait 1", "tap Leaderboards Button");
         Assert.Contains("Level: LEVEL 2\n", Host.Screen());
         Assert.NotNull(GameObject.Find("Menu"));
-        Assert.Equal("Ring", Sprite(0));
+        Assert.Equal("Ring", Game.Dot(0));
         Assert.Contains("lockshot_highestlevel: 2\nlockshot_mostunlocks: 3\nlockshot_richest: 130\n", log);
         Assert.Contains("FB.LogAppEvent: Level Reached", log);
     }

@@ -1,14 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class RatingTests
 {
-    static string Message()
-    {
-        return GameObject.Find("Panel").transform.Find("Text").GetComponent<Text>().text;
-    }
-
     [Fact]
     public void LowRatingAtLevelTenSendsFeedback()
     {
@@ -27,13 +21,13 @@ public class RatingTests
         Assert.Equal(3, AppManager.Instance.currentStarRating);
         Assert.Null(GameObject.Find("Hint"));
         Assert.Contains("FB.LogAppEvent: Rating, valueToSum=3", log);
-        Assert.Equal("TELL US\nHOW TO IMPROVE\nTHE GAME!", Message());
+        Assert.Equal("TELL US\nHOW TO IMPROVE\nTHE GAME!", Game.Text("Panel", "Text"));
         Assert.DoesNotContain("Rating", Game.Run("tap Star5"));
 
         log = Game.Run("type Keys are too fast", "tap Send");
         Assert.Contains("FB.LogAppEvent: Feedback, valueToSum=3, Value=3, Message=Keys are too fast", log);
         Assert.Contains("SENT: Keys are too fast", log);
-        Assert.Equal("FEEDBACK SENT!\nTHANKS!", Message());
+        Assert.Equal("FEEDBACK SENT!\nTHANKS!", Game.Text("Panel", "Text"));
         Game.Run("wait 1.1", "quit");
         Assert.Null(GameObject.Find("Rating(Clone)"));
         Assert.Equal(3, PlayerPrefs.GetInt("HasRated"));

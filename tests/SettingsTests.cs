@@ -78,7 +78,7 @@ public class SettingsTests
     {
         Game.Start();
         Game.Run("tap Settings Button", "tap Twitter", "wait 1.5", "tap Reset Progress");
-        Assert.Equal("TAP TO CONFIRM RESET", GameObject.Find("Reset Progress").transform.Find("Text").GetComponent<Text>().text);
+        Assert.Equal("TAP TO CONFIRM RESET", Game.Text("Reset Progress", "Text"));
         Assert.Equal(150, AppManager.Instance.coinCount);
 
         Assert.Contains("RESET", Game.Run("tap Reset Progress"));
@@ -94,12 +94,12 @@ public class SettingsTests
     {
         Game.Start();
         Assert.Contains("OnPurchaseFailed", Game.Run("tap Settings Button", "tap Remove Ads"));
-        Assert.Equal("REMOVE ADS", GameObject.Find("Remove Ads").transform.Find("Text").GetComponent<Text>().text);
+        Assert.Equal("REMOVE ADS", Game.Text("Remove Ads", "Text"));
         Assert.False(AppManager.Instance.adsDisabled);
 
         UnityPurchasing.PayNextPurchase();
         Assert.Contains("ProcessPurchase: PASS", Game.Run("tap Remove Ads"));
-        Assert.Equal("PURCHASED", GameObject.Find("Remove Ads").transform.Find("Text").GetComponent<Text>().text);
+        Assert.Equal("PURCHASED", Game.Text("Remove Ads", "Text"));
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform", Game.Run("tap Restore", "quit"));
         Game.Start(freshSave: false);
         Assert.True(AppManager.Instance.adsDisabled);
