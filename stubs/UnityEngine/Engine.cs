@@ -503,7 +503,6 @@ namespace UnityEngine
                     MarkDestroyed(go);
                 }
             }
-            objects.Clear();
             touching.Clear();
             building = true;
             try
