@@ -497,10 +497,9 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray())
             {
-                if (!go.destroyed && ReferenceEquals(go.transform.parent, null))
+                if (ReferenceEquals(go.transform.parent, null))
                 {
-                    SendDestroyMessages(go);
-                    MarkDestroyed(go);
+                    DestroyNow(go);
                 }
             }
             touching.Clear();
