@@ -321,19 +321,19 @@ public class AppManager : MonoBehaviour {
         GameObject twitter = GameObject.Find ("Twitter");
         GameObject fb = GameObject.Find ("Facebook");
         GameObject instagram = GameObject.Find ("Instagram");
-        if (PlayerPrefs.GetInt ("Twitter") == 1) {
+        if (PlayerPrefs.GetInt ("Twitter") == 1 && twitter.transform.Find ("Coin")) {
             twitter.transform.GetChild (0).GetComponent <Text> ().text = "DONE";
             twitter.transform.GetChild (0).GetComponent <Text> ().alignment = TextAnchor.MiddleCenter;
             twitter.transform.GetChild (0).localPosition = new Vector3 (0, twitter.transform.GetChild (0).localPosition.y);
             Destroy (twitter.transform.Find ("Coin").gameObject);
         }
-        if (PlayerPrefs.GetInt ("Facebook") == 1) {
+        if (PlayerPrefs.GetInt ("Facebook") == 1 && fb.transform.Find ("Coin")) {
             fb.transform.GetChild (0).GetComponent <Text> ().text = "DONE";
             fb.transform.GetChild (0).GetComponent <Text> ().alignment = TextAnchor.MiddleCenter;
             fb.transform.GetChild (0).localPosition = new Vector3 (0, fb.transform.GetChild (0).localPosition.y);
             Destroy (fb.transform.Find ("Coin").gameObject);
         }
-        if (PlayerPrefs.GetInt ("Instagram") == 1) {
+        if (PlayerPrefs.GetInt ("Instagram") == 1 && instagram.transform.Find ("Coin")) {
             instagram.transform.GetChild (0).GetComponent <Text> ().text = "DONE";
             instagram.transform.GetChild (0).GetComponent <Text> ().alignment = TextAnchor.MiddleCenter;
             instagram.transform.GetChild (0).localPosition = new Vector3 (0, instagram.transform.GetChild (0).localPosition.y);

@@ -68,8 +68,10 @@ public class SettingsTests
         Assert.Null(GameObject.Find("Twitter").transform.Find("Coin"));
         Assert.Equal("+50", Label("Facebook").text);
 
-        log = Game.Run("tap Twitter", "wait 1.5", "tap Logo");
-        Assert.Equal(150, AppManager.Instance.coinCount);
+        log = Game.Run("tap Twitter", "wait 1.5", "tap Facebook", "wait 1.5", "tap Logo");
+        Assert.Equal(200, AppManager.Instance.coinCount);
+        Assert.Equal("DONE", Label("Facebook").text);
+        Assert.Null(GameObject.Find("Facebook").transform.Find("Coin"));
         Assert.Contains("OpenURL: https://torretrostudios.example\nFB.LogAppEvent: Press Torretro", log);
     }
 
