@@ -589,13 +589,13 @@ public class AppManager : MonoBehaviour {
         return MultiplierForKey ("Key" + lastKeyBought, max);
     }
     /// <summary>
-    /// The item under the scroller's focus is the one bought. Sibling index 0 is the free lock and
-    /// is never charged.
+    /// The item under the scroller's focus is the one bought, and only when it comes right after
+    /// the last one bought, so the free lock at sibling index 0 is never charged.
     /// </summary>
     void BuyThisLock () {
         Transform scrollView = GameObject.Find ("Lock Scroller").transform;
         GameObject item = scrollView.GetComponent <ScrollController> ().closestChild;
-        if (item.transform.GetSiblingIndex () != 0 && PlayerPrefs.GetInt (item.name) == 0) {
+        if (item.transform.GetSiblingIndex () == lastLockBought && PlayerPrefs.GetInt (item.name) == 0) {
             if (Buy (Price (item.name), "BuyKeySound")) {
                 PlayerPrefs.SetInt (item.name, 1);
                 // This stores the 1-based item number: sibling index 2 is "Lock3", so
@@ -611,7 +611,7 @@ public class AppManager : MonoBehaviour {
     void BuyThisKey () {
         Transform scrollView = GameObject.Find ("Key Scroller").transform;
         GameObject item = scrollView.GetComponent <ScrollController> ().closestChild;
-        if (item.transform.GetSiblingIndex () != 0 && PlayerPrefs.GetInt (item.name) == 0) {
+        if (item.transform.GetSiblingIndex () == lastKeyBought && PlayerPrefs.GetInt (item.name) == 0) {
             if (Buy (Price (item.name), "BuyKeySound")) {
                 PlayerPrefs.SetInt (item.name, 1);
                 lastKeyBought = item.transform.GetSiblingIndex () + 1;

@@ -60,6 +60,10 @@ public class ShopTests
         Game.Run("drag -300 Lock Scroller", "wait 2");
         Assert.Equal("Lock3", Game.Find<ScrollController>("Lock Scroller").closestChild.name);
         Assert.Equal("BUY PREVIOUS FIRST", Game.Text("Lock Button", "Owned"));
+        Assert.DoesNotContain("Bought Lock", Game.Run("tap Lock Button"));
+        Assert.Equal(500, AppManager.Instance.coinCount);
+        Assert.Equal("1 / 10", Game.Text("Locks Count"));
+        Assert.Equal(1, AppManager.Instance.lastLockBought);
         Game.Run("drag 300 Lock Scroller", "wait 2");
         Assert.Equal("Lock2", Game.Find<ScrollController>("Lock Scroller").closestChild.name);
         Assert.Equal("50", Game.Text("Lock Button", "Price"));
