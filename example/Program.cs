@@ -8,6 +8,8 @@ using UnityEngine.UI;
 
 public static class Host
 {
+    const string Commands = "Commands: tap [NAME], drag DX NAME, type TEXT, aim X, wait SECONDS, screen, quit";
+
     public static void Main()
     {
         Start();
@@ -43,33 +45,42 @@ public static class Host
         Engine.ReturnToApp();
         string[] words = line.Trim().Split(' ', 2);
         string rest = words.Length > 1 ? words[1] : null;
-        switch (words[0])
+        // A missing or mistyped argument, or typing with no input field open, prints the commands.
+        try
         {
-            case "tap":
-                Tap(rest);
-                break;
-            case "drag":
-                string[] drag = rest.Split(' ', 2);
-                Drag(Number(drag[0]), drag[1]);
-                break;
-            case "type":
-                Engine.Components<InputField>()[0].text = rest;
-                break;
-            case "aim":
-                Aim(Number(rest));
-                break;
-            case "wait":
-                Wait(Number(rest));
-                break;
-            case "screen":
-                Console.Write(Screen());
-                break;
-            case "quit":
-                Engine.Quit();
-                return false;
-            default:
-                Console.WriteLine("Commands: tap [NAME], drag DX NAME, type TEXT, aim X, wait SECONDS, screen, quit");
-                break;
+            switch (words[0])
+            {
+                case "tap":
+                    Tap(rest);
+                    break;
+                case "drag":
+                    string[] drag = rest.Split(' ', 2);
+                    Drag(Number(drag[0]), drag[1]);
+                    break;
+                case "type":
+                    Engine.Components<InputField>()[0].text = rest;
+                    break;
+                case "aim":
+                    Aim(Number(rest));
+                    break;
+                case "wait":
+                    Wait(Number(rest));
+                    break;
+                case "screen":
+                    Console.Write(Screen());
+                    break;
+                case "quit":
+                    Engine.Quit();
+                    return false;
+                default:
+                    Console.WriteLine(Commands);
+                    break;
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException
+            || e is IndexOutOfRangeException || e is NullReferenceException)
+        {
+            Console.WriteLine(Commands);
         }
         return true;
     }
