@@ -74,6 +74,10 @@ public class AdManager : MonoBehaviour
     private void RequestInterstitial()
     {
         string adId = currentOS == 0 ? interstialIdIOS : currentOS == 1 ? interstialIdAndroid : "unexpected_platform";
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new GoogleMobileAds.Api.InterstitialAd(adId);
 
         interstitial.OnAdLoaded += InterstitialLoaded;
@@ -163,9 +167,12 @@ public class AdManager : MonoBehaviour
         StartInterstitialTimer();
         UnpauseMusic();
 
-        // Assumes RequestBanner already ran; bannerView is only set when ads are enabled and the
-        // device was online at start.
-        bannerView.Show();
+        // bannerView is only set when ads were enabled and the device was online at start, and is
+        // cleared when the banner is destroyed.
+        if (bannerView != null)
+        {
+            bannerView.Show();
+        }
 
     }
 
@@ -215,7 +222,7 @@ public class AdManager : MonoBehaviour
 
     public void AttemptRewardVideoAd()
     {
-        if (rewardVideo.IsLoaded())
+        if (rewardVideo != null && rewardVideo.IsLoaded())
         {
             ShowRewardVideoAd();
         }
@@ -322,6 +329,10 @@ public class AdManager : MonoBehaviour
 
         string adId = currentOS == 0 ? adIdIOS : currentOS == 1 ? adIdAndroid : "unexpected_platform";
 
+        if (bannerView != null)
+        {
+            bannerView.Destroy();
+        }
         bannerView = new GoogleMobileAds.Api.BannerView(adId, GoogleMobileAds.Api.AdSize.Banner, GoogleMobileAds.Api.AdPosition.Bottom);
         GoogleMobileAds.Api.AdRequest.Builder adBuilder = new GoogleMobileAds.Api.AdRequest.Builder();
         foreach (string id in testDeviceIds)
@@ -331,8 +342,9 @@ public class AdManager : MonoBehaviour
         GoogleMobileAds.Api.AdRequest adRequest = adBuilder.Build();
 
 
-        // Each retry makes a new BannerView, and the handlers are attached to that new object
-        // before LoadAd, so a load that finishes at once still reaches BannerLoaded.
+        // Each retry destroys the failed BannerView and makes a new one, and the handlers are
+        // attached to that new object before LoadAd, so a load that finishes at once still
+        // reaches BannerLoaded.
         bannerView.OnAdLoaded += BannerLoaded;
         bannerView.OnAdFailedToLoad += BannerFailedToLoad;
 
@@ -348,9 +360,8 @@ public class AdManager : MonoBehaviour
         }
 
         bannerView.Destroy();
+        bannerView = null;
 
-        // bannerView keeps the destroyed object, so later calls on it, such as Show after an
-        // interstitial, still reach it.
         bannerActive = false;
     }
 
@@ -377,8 +388,11 @@ public class AdManager : MonoBehaviour
 
     public Vector2 GetBannerSize()
     {
-        // Sizes are in pixels and read from bannerView, which is null when no banner was
-        // requested.
+        // Sizes are in pixels and read from bannerView; with no banner the size is zero.
+        if (bannerView == null)
+        {
+            return Vector2.zero;
+        }
         Vector2 size = new Vector2(bannerView.GetWidthInPixels(), bannerView.GetHeightInPixels());
         return size;
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -256,8 +257,8 @@ public class AppManager : MonoBehaviour {
         if (adsDisabled) {
             AdManager.Instance.DestoryBanner ();
         }
-        AdManager.Instance.timeBetweenInterstitials = float.Parse (GoogleSheets.Instance.GetCell ("Time Between Ads", 2));
-        multiplierIncrement = float.Parse (GoogleSheets.Instance.GetCell ("Multiplier Increment", 2));
+        AdManager.Instance.timeBetweenInterstitials = float.Parse (GoogleSheets.Instance.GetCell ("Time Between Ads", 2), CultureInfo.InvariantCulture);
+        multiplierIncrement = float.Parse (GoogleSheets.Instance.GetCell ("Multiplier Increment", 2), CultureInfo.InvariantCulture);
     }
     void CloseMenu () {
         menu.SetActive (false);
@@ -632,13 +633,19 @@ public class AppManager : MonoBehaviour {
     }
     /// <summary>
     /// The pages are destroyed after 0.7 s, while the camera pans back, so they stay visible during
-    /// the move.
+    /// the move. A page opened again in that time stays, and the UI stays hidden.
     /// </summary>
     IEnumerator ShowUISoon () {
         yield return new WaitForSeconds (0.7f);
-        Destroy (GameObject.Find ("Settings Page"));
-        Destroy (GameObject.Find ("Shop Page"));
-        ShowUI ();
+        if (!inSettings) {
+            Destroy (GameObject.Find ("Settings Page"));
+        }
+        if (!inShop) {
+            Destroy (GameObject.Find ("Shop Page"));
+        }
+        if (!inSettings && !inShop) {
+            ShowUI ();
+        }
     }
     void ShowUI (bool show = true) {
         GameController.Instance.levelText.gameObject.SetActive (show);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 
 public class GoogleSheets : MonoBehaviour {
@@ -34,16 +35,19 @@ public class GoogleSheets : MonoBehaviour {
 		if (www.error == null) {
 			string data = www.text;
 			MakeListFromString (data);
+		} else {
+			print ("Spreadsheet failed: " + www.error);
 		}
 	}
 
 	void MakeListFromString(string inputString)
 	{
-		string[] splittedString = inputString.Split ('\n');
+		string[] splittedString = inputString.TrimEnd ('\n').Split ('\n');
 		List<string[]> splittedRows = new List<string[]> ();
 
 		foreach (string s in splittedString) {
-			string[] splittedColumns = s.Split (',');
+			// Only commas outside the quotes around each cell split it.
+			string[] splittedColumns = Regex.Split (s, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 			splittedRows.Add (splittedColumns);
 		}
 
@@ -55,7 +59,8 @@ public class GoogleSheets : MonoBehaviour {
 					if (spreadsheetData.Count <= x) {
 						spreadsheetData.Add (new List<string> ());
 					}
-					string checkString = RemoveQuotes (splittedRows [y] [x]);
+					// A row with fewer cells than the first reads as empty past its end.
+					string checkString = x < splittedRows [y].Length ? RemoveQuotes (splittedRows [y] [x]) : "";
 					
 					spreadsheetData [x].Add (checkString);
 			}

@@ -122,6 +122,7 @@ public class Key : MonoBehaviour
         }
 
         audioSource.clip = (AudioClip)Resources.Load("Sounds/" + soundName);
+        audioSource.pitch = pitch;
         audioSource.Play();
     }
 

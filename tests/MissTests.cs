@@ -73,7 +73,7 @@ public class MissTests
         try
         {
             Game.Start();
-            Game.MissAfterTwoLocks();
+            Assert.Contains("Banner destroyed", Game.MissAfterTwoLocks());
             Assert.Contains("No Reward Video Ad Available", Game.Run("tap Continue", "wait 0.5"));
             AssertLevelRestarted();
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -25,12 +26,26 @@ public class SheetTests
             Game.Start(freshSave: false);
             Assert.Equal(250, AppManager.Instance.coinCount);
 
-            File.WriteAllText(sheet, "Spreadsheet Version,Free Coins,Ads Enabled,Time Between Ads,Multiplier Increment\n8,250,FALSE,20,1");
+            File.WriteAllText(sheet, "Spreadsheet Version,Free Coins,Ads Enabled,Time Between Ads,Multiplier Increment\n8,250,FALSE,20,1\nNotes");
             Game.Run("quit");
             Assert.Contains("Banner destroyed", Game.Start(freshSave: false));
             Assert.Equal(500, AppManager.Instance.coinCount);
             Game.MissAfterTwoLocks();
             Assert.NotNull(GameObject.Find("Retry Screen(Clone)"));
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                File.WriteAllText(sheet, "Spreadsheet Version,Free Coins,Ads Enabled,Time Between Ads,Multiplier Increment\n9,0,TRUE,20.5,0.25");
+                Game.Start();
+                Assert.Equal(20.5f, AdManager.Instance.timeBetweenInterstitials);
+                Assert.Equal(0.25f, AppManager.Instance.multiplierIncrement);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             File.Delete(sheet);
             Assert.DoesNotContain("Spreadsheet Handled", Game.Start());

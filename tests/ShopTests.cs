@@ -71,5 +71,11 @@ public class ShopTests
 
         Game.Run("tap Shop Back", "wait 1");
         Assert.NotNull(GameObject.Find("New"));
+        Game.Run("tap Settings Button", "tap Settings Back", "tap Shop Button", "wait 1");
+        Assert.NotNull(GameObject.Find("Shop Page"));
+        Assert.Null(GameObject.Find("Level"));
+        Game.Run("tap Shop Back", "tap Settings Button", "wait 1");
+        Assert.NotNull(GameObject.Find("Settings Page"));
+        Assert.Null(GameObject.Find("Shop Page"));
     }
 }

@@ -6,6 +6,12 @@ namespace Taptic
     {
         public static void Notification(NotificationFeedback NotifyFeedback)
         {
+
+            if (AppManager.Instance.hapticsDisabled)
+            {
+                return;
+            }
+
             #if UNITY_IOS 
 
 			_TapticNotification((int)NotifyFeedback);
@@ -49,6 +55,12 @@ namespace Taptic
 
         public static void Selection()
         {
+
+            if (AppManager.Instance.hapticsDisabled)
+            {
+                return;
+            }
+
             #if UNITY_IOS
 
 			_TapticSelection();

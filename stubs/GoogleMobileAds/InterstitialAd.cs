@@ -73,5 +73,10 @@ namespace GoogleMobileAds.Api
                 Close();
             }
         }
+
+        // Nothing native is held here, so there is nothing to release.
+        public void Destroy()
+        {
+        }
     }
 }
