@@ -632,17 +632,15 @@ public class AppManager : MonoBehaviour {
         UpdateShop ();
     }
     /// <summary>
-    /// The pages are destroyed after 0.7 s, while the camera pans back, so they stay visible during
-    /// the move. A page opened again in that time stays, and the UI stays hidden.
+    /// The pages open at the tap are destroyed after 0.7 s, while the camera pans back, so they stay
+    /// visible during the move. A page opened in that time stays, and the UI stays hidden.
     /// </summary>
     IEnumerator ShowUISoon () {
+        GameObject settingsPage = GameObject.Find ("Settings Page");
+        GameObject shopPage = GameObject.Find ("Shop Page");
         yield return new WaitForSeconds (0.7f);
-        if (!inSettings) {
-            Destroy (GameObject.Find ("Settings Page"));
-        }
-        if (!inShop) {
-            Destroy (GameObject.Find ("Shop Page"));
-        }
+        Destroy (settingsPage);
+        Destroy (shopPage);
         if (!inSettings && !inShop) {
             ShowUI ();
         }

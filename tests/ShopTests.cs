@@ -74,8 +74,8 @@ public class ShopTests
         Game.Run("tap Settings Button", "tap Settings Back", "tap Shop Button", "wait 1");
         Assert.NotNull(GameObject.Find("Shop Page"));
         Assert.Null(GameObject.Find("Level"));
-        Game.Run("tap Shop Back", "tap Settings Button", "wait 1");
-        Assert.NotNull(GameObject.Find("Settings Page"));
-        Assert.Null(GameObject.Find("Shop Page"));
+        Game.Run("tap Shop Back", "wait 0.3", "tap Shop Button", "wait 1");
+        Assert.Single(Engine.SceneObjects(), g => g.name == "Shop Page");
+        Assert.NotNull(GameObject.Find("Lock Scroller"));
     }
 }
