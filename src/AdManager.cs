@@ -189,10 +189,7 @@ public class AdManager : MonoBehaviour
 
     public void RequestRewardVideo()
     {
-        string adIdIOS = rewardVideoAdIdIOS;
-        string adIdAndroid = rewardVideoAdIdAndroid;
-
-        string adId = currentOS == 0 ? adIdIOS : currentOS == 1 ? adIdAndroid : "unexpected_platform";
+        string adId = currentOS == 0 ? rewardVideoAdIdIOS : currentOS == 1 ? rewardVideoAdIdAndroid : "unexpected_platform";
         rewardVideo = GoogleMobileAds.Api.RewardBasedVideoAd.Instance;
 
         // The reward ad object is a shared singleton that is re-requested after every close and
@@ -324,10 +321,7 @@ public class AdManager : MonoBehaviour
 
     private void RequestBanner()
     {
-        string adIdIOS = bannerAdIdIOS;
-        string adIdAndroid = bannerAdIdAndroid;
-
-        string adId = currentOS == 0 ? adIdIOS : currentOS == 1 ? adIdAndroid : "unexpected_platform";
+        string adId = currentOS == 0 ? bannerAdIdIOS : currentOS == 1 ? bannerAdIdAndroid : "unexpected_platform";
 
         if (bannerView != null)
         {
@@ -393,8 +387,7 @@ public class AdManager : MonoBehaviour
         {
             return Vector2.zero;
         }
-        Vector2 size = new Vector2(bannerView.GetWidthInPixels(), bannerView.GetHeightInPixels());
-        return size;
+        return new Vector2(bannerView.GetWidthInPixels(), bannerView.GetHeightInPixels());
     }
 
 

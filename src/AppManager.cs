@@ -370,7 +370,7 @@ public class AppManager : MonoBehaviour {
         int ownedKeys = 1;
         // Locks
         for (int i = 1; i < locksScrollViewContent.GetChild (0).childCount; i++) {
-            bool purchased = PlayerPrefs.GetInt ((locksScrollViewContent.GetChild (0).GetChild (i).name)) == 1;
+            bool purchased = PlayerPrefs.GetInt (locksScrollViewContent.GetChild (0).GetChild (i).name) == 1;
             Material material = purchased ? defaultMaterial : silhouetteMaterial;
             locksScrollViewContent.GetChild (0).GetChild (i).GetChild (0).GetComponent <SpriteRenderer> ().material = material;
             locksScrollViewContent.GetChild (0).GetChild (i).GetChild (1).GetComponent <SpriteRenderer> ().material = material;
@@ -380,7 +380,7 @@ public class AppManager : MonoBehaviour {
         }
         // Keys
         for (int i = 1; i < keysScrollViewContent.GetChild (0).childCount; i++) {
-            bool purchased = PlayerPrefs.GetInt ((keysScrollViewContent.GetChild (0).GetChild (i).name)) == 1;
+            bool purchased = PlayerPrefs.GetInt (keysScrollViewContent.GetChild (0).GetChild (i).name) == 1;
             Material material = purchased ? defaultMaterial : silhouetteMaterial;
             keysScrollViewContent.GetChild (0).GetChild (i).GetChild (0).GetComponent <SpriteRenderer> ().material = material;
             if (purchased) {

@@ -57,7 +57,7 @@ public class Chest : MonoBehaviour {
     }
 
     void AddLevelComplete () {
-        GameObject newText = Instantiate ((GameObject) Resources.Load ("Prefabs/Level Complete"), transform);
+        Instantiate ((GameObject) Resources.Load ("Prefabs/Level Complete"), transform);
     }
 
     void PlaySound (string soundName) {

@@ -280,7 +280,7 @@ public class GameController : MonoBehaviour {
         AppManager.Instance.OpenMenu ();
         if (AppManager.Instance.shotCount == 0) return;
         if (AppManager.Instance.currentLevel > 5) {
-            float accuracy = ((float) AppManager.Instance.unlockCount / (float) AppManager.Instance.shotCount) * 100 * 100f;
+            float accuracy = ((float) AppManager.Instance.unlockCount / AppManager.Instance.shotCount) * 100 * 100f;
             LeaderboardManager.Instance.ReportToLeaderboard ("lockshot_accuracy", accuracy);
         }
         LeaderboardManager.Instance.ReportToLeaderboard ("lockshot_mostunlocks", AppManager.Instance.unlockCount);

@@ -33,8 +33,7 @@ public class GoogleSheets : MonoBehaviour {
 		WWW www = new WWW (sheetScriptURL);
 		yield return www;
 		if (www.error == null) {
-			string data = www.text;
-			MakeListFromString (data);
+			MakeListFromString (www.text);
 		} else {
 			print ("Spreadsheet failed: " + www.error);
 		}

@@ -134,7 +134,7 @@ public class ScrollController : MonoBehaviour
 
         // Fling speed is the last frame's drag over its duration: 2 units in 0.016 s gives 125
         // units/s.
-        moveNodeRb.velocity = ((Vector3.right * moveVector.x) / Time.deltaTime);
+        moveNodeRb.velocity = (Vector3.right * moveVector.x) / Time.deltaTime;
     }
 
     void UpdateChildTransforms()
