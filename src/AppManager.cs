@@ -42,7 +42,7 @@ public class AppManager : MonoBehaviour {
     /// same for locks. Names follow the "KeyN"/"LockN" pattern that Price and MultiplierForKey
     /// switch on.
     /// </summary>
-    static Dictionary <string, int> spreadsheetRowLookUpTable = new Dictionary <string, int> () {
+    static Dictionary <string, int> keySpreadsheetRowLookUpTable = new Dictionary <string, int> () {
         {
             "Key1",
             4
@@ -84,7 +84,7 @@ public class AppManager : MonoBehaviour {
             13
         }
     };
-    static Dictionary <string, int> spreadsheetColumnLookUpTable = new Dictionary <string, int> () {
+    static Dictionary <string, int> keySpreadsheetColumnLookUpTable = new Dictionary <string, int> () {
         {
             "Key1",
             5
@@ -126,7 +126,7 @@ public class AppManager : MonoBehaviour {
             14
         }
     };
-    static Dictionary <string, int> spreadsheetRowLookUpTable2 = new Dictionary <string, int> () {
+    static Dictionary <string, int> lockSpreadsheetRowLookUpTable = new Dictionary <string, int> () {
         {
             "Lock1",
             18
@@ -168,7 +168,7 @@ public class AppManager : MonoBehaviour {
             27
         }
     };
-    static Dictionary <string, int> spreadsheetColumnLookUpTable2 = new Dictionary <string, int> () {
+    static Dictionary <string, int> lockSpreadsheetColumnLookUpTable = new Dictionary <string, int> () {
         {
             "Lock1",
             2
