@@ -49,7 +49,7 @@ public class RatingManager : MonoBehaviour
         {
             // Stars up to the chosen count are opaque, the rest half transparent: 3 lights
             // children 0 to 2.
-            starsObject.GetChild(i).GetComponent<SpriteRenderer>().color = (i + 1 <= stars) ? new Color(1, 1, 1, 1) : new Color(1f, 1, 1, 0.5f);
+            starsObject.GetChild(i).GetComponent<SpriteRenderer>().color = (i + 1 <= stars) ? Color.white : new Color(1f, 1, 1, 0.5f);
         }
     }
 
